@@ -123,7 +123,7 @@ public class Player : MonoBehaviour {
 		ShooterCenter = Instantiate (temp, transform.position, Quaternion.identity, transform) as GameObject;
 		ShooterCenter.name = "ShooterCenter";
 		Destroy (temp);
-		stageCamera = Camera.current;
+		stageCamera = Camera.main;
 	}
 
 	void Start(){
