@@ -10,7 +10,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class GameTests
+public partial class GameTests
 {
     public GameTests()
     {
@@ -20,7 +20,7 @@ public class GameTests
         Advertisement.Reset();
     }
 
-    static void Boot()
+    internal static void Boot()
     {
         Host.Boot();
         Host.Wait(0.5f);
