@@ -91,8 +91,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        public string lastTrigger;
-        public void SetTrigger(string name) => lastTrigger = name;
+        public void SetTrigger(string name) { }
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[1];
     }
 

@@ -80,9 +80,6 @@ namespace UnityEngine
         }
 
         internal void SetActiveQuiet(bool value) => activeSelf = value;
-
-        public static GameObject Find(string name) =>
-            Engine.objects.FirstOrDefault(o => !o.destroyed && !o.isAsset && o.name == name && o.activeInHierarchy);
     }
 
     public class Component : Object
@@ -93,10 +90,7 @@ namespace UnityEngine
         public T GetComponent<T>() where T : class => gameObject.GetComponent<T>();
     }
 
-    public class Behaviour : Component
-    {
-        public bool enabled = true;
-    }
+    public class Behaviour : Component { }
 
     public class MonoBehaviour : Behaviour
     {
