@@ -17,6 +17,7 @@ public partial class GameTests
         Engine.Reset();
         PlayerPrefs.DeleteAll();
         Game_Manager.gameState = Game_Manager.State.Ready;
+        Game_Manager.isMagnet = false;
         Advertisement.Reset();
     }
 
@@ -190,6 +191,31 @@ public partial class GameTests
         Assert.Equal(-7, gold.transform.position.y, 0);
     }
 
+    // both coins come to rest on screen out of the magnet's reach; one is drawn in, then the magnet ends; the other, then the player leaves
+    [Fact]
+    public void Coins_TheMagnetDrawsThemToThePlayer_WhenItEndsOrThePlayerLeavesTheyFallAgain()
+    {
+        Play("Normal");
+        Game_Manager.instance.isTest = true;
+        Game_Manager.isMagnet = true;
+        Player.transform.position = new Vector3(0, -5.5f, 0);
+        var first = Object.Instantiate(StageManager.instance.CoinSilver, new Vector3(3, 17, 0), Quaternion.identity);
+        var second = Object.Instantiate(StageManager.instance.CoinSilver, new Vector3(-3, 17, 0), Quaternion.identity);
+        Host.Wait(3.6f);
+        Assert.Equal(new Vector3(3, -2, 0), first.transform.position);
+        Player.transform.position = new Vector3(1.5f, -4, 0);
+        Host.Wait(0.05f);
+        Game_Manager.isMagnet = false;
+        Host.Wait(1.5f);
+        Assert.True(first == null);
+        Game_Manager.isMagnet = true;
+        Player.transform.position = new Vector3(-1.5f, -4, 0);
+        Host.Wait(0.05f);
+        Player.transform.position = new Vector3(0, 5.5f, 0);
+        Host.Wait(1.5f);
+        Assert.True(second == null);
+    }
+
     [Fact]
     public void Bomb_FiresThePowerShot_ClearsAndHoldsEnemyFire_GoldCoins_CountDrops()
     {
@@ -341,12 +367,16 @@ public partial class GameTests
         Host.Wait(5.2f);
         Assert.NotEqual(new Vector3(0, 3, 0), boss.transform.position);
         Assert.NotNull(boss.PartList["Part_R"].GetComponent<Enemy>().ShooterCenter.transform.Find("Shooter 12"));
+        Host.Wait(0.5f);
+        Assert.True(boss.PartList["Part_R"].GetComponent<Enemy>().ShooterCenter.transform.Find("Shooter 12") == null);
         boss.PartList["Part_R"].GetComponent<Enemy>().Damaged(999);
         Host.Wait(2.5f);
         var second = Live<Boss>().Single(b => b.name == "Boss_1_2(Clone)").GetComponent<Enemy>();
         Assert.Equal("Gun", SpawnManager.PatternList.Single().First().PartName);
         Host.Wait(2);
         Assert.True(boss == null);
+        second.GetComponent<Boss>().PartList["Gun"].GetComponent<Enemy>().Damaged(99999);
+        Assert.True(System.Threading.Tasks.Task.Run(() => Host.Wait(2)).Wait(10000));
         second.Damaged(999);
         Host.Wait(0.1f);
         Assert.Equal(Game_Manager.State.Clear, Game_Manager.gameState);
@@ -378,6 +408,18 @@ public partial class GameTests
         Assert.Equal(1, PlayerPrefs.GetInt("Difficult"));
         Host.Wait(0.1f);
         Assert.Equal(new[] { "Boot", "Ending" }, Engine.LoadedScenes);
+    }
+
+    [Fact]
+    public void StageClear_EnemyShootersHoldTheirFire()
+    {
+        Play("Normal");
+        Game_Manager.instance.isTest = true;
+        Host.Wait(2.7f);
+        Game_Manager.gameState = Game_Manager.State.Clear;
+        var fired = Live<Bullet>();
+        Host.Wait(0.5f);
+        Assert.DoesNotContain(Live<Bullet>(), b => b.isEnemy && !fired.Contains(b));
     }
 
     [Fact]

@@ -97,16 +97,12 @@ namespace DG.Tweening
 
         internal override bool Step(float dt) => items.Count > 0 && base.Step(dt);
 
-        // a part starting stops earlier running parts on the same target
         internal override bool Advance(float dt)
         {
             time += dt;
             foreach (var (t, at) in items)
             {
                 if (t.done || time < at) continue;
-                if (!t.started)
-                    foreach (var (o, _) in items)
-                        if (o.started && o.target == t.target) o.done = true;
                 t.Step(Math.Min(dt, time - at));
             }
             done = items.TrueForAll(i => i.t.done);

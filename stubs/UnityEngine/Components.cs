@@ -87,12 +87,21 @@ namespace UnityEngine
         public string text;
     }
 
-    public struct AnimatorClipInfo { }
+    public class AnimationClip : Object
+    {
+        public float length;
+    }
 
+    public struct AnimatorClipInfo
+    {
+        public AnimationClip clip;
+    }
+
+    // plays nothing: the current clip is a blank one, zero seconds long
     public class Animator : Behaviour
     {
         public void SetTrigger(string name) { }
-        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[1];
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new[] { new AnimatorClipInfo { clip = new AnimationClip() } };
     }
 
     public class Texture2D : Object

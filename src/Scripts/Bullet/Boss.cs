@@ -129,7 +129,7 @@ public class Boss : MonoBehaviour
             if (PhaseAniTrriger[PhaseIndex - 1] != string.Empty)
             {
                 animator.SetTrigger(PhaseAniTrriger[PhaseIndex - 1]);
-                float aniLen = animator.GetCurrentAnimatorClipInfo(0).Length;
+                float aniLen = animator.GetCurrentAnimatorClipInfo(0)[0].clip.length;
                 yield return new WaitForSeconds(aniLen);
             }
         }
@@ -188,7 +188,7 @@ public class Boss : MonoBehaviour
                 if (thisPattern.PrevAniName != "0")
                 {
                     animator.SetTrigger(thisPattern.PrevAniName);
-                    float aniLen = animator.GetCurrentAnimatorClipInfo(0).Length;
+                    float aniLen = animator.GetCurrentAnimatorClipInfo(0)[0].clip.length;
                     yield return new WaitForSeconds(aniLen);
                 }
             }
@@ -214,7 +214,7 @@ public class Boss : MonoBehaviour
                     {
                         animator.SetTrigger(thisPattern.ShootAniName);
                     }
-                    aniTime = animator.GetCurrentAnimatorClipInfo(0).Length;
+                    aniTime = animator.GetCurrentAnimatorClipInfo(0)[0].clip.length;
                 }
 
                 yield return new WaitForEndOfFrame();
@@ -230,6 +230,7 @@ public class Boss : MonoBehaviour
             else
             {
                 isPrevPartNull = true;
+                yield return null;
             }
             prevTime = time;
             prevDelayTime = delayTime;

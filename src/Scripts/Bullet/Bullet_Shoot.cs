@@ -127,7 +127,7 @@ public class Bullet_Shoot : MonoBehaviour
 
         isAttack = true;
         //발사 시작
-        StartCoroutine(Fire());
+        StartCoroutine("Fire");
     }
 
     void Update()
@@ -139,14 +139,15 @@ public class Bullet_Shoot : MonoBehaviour
         }
         if (Game_Manager.gameState == Game_Manager.State.Clear)
         {
-            StopCoroutine(Fire());
+            isAttack = false;
+            StopCoroutine("Fire");
         }
         if (Game_Manager.gameState == Game_Manager.State.Running)
         {
             if (isAttack == false)
             {
                 isAttack = true;
-                StartCoroutine(Fire());
+                StartCoroutine("Fire");
             }
         }
     }

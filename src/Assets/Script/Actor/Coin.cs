@@ -56,7 +56,10 @@ public class Coin : MonoBehaviour
             {
                 isMagnet = false;
             }
-            prevMagnet = isMagnet;
+        }
+        else
+        {
+            isMagnet = false;
         }
 
 
@@ -68,6 +71,7 @@ public class Coin : MonoBehaviour
         {
             tween = transform.DOMoveY(-20, 3).SetEase(Ease.InSine).SetRelative();
         }
+        prevMagnet = isMagnet;
     }
     private void OnTriggerEnter(Collider other)
     {

@@ -498,6 +498,10 @@ public class Enemy : MonoBehaviour
 				})
 				.OnComplete(() =>
 				{
+					if (isBoss == false && isSub == false)
+					{
+						Destroy(this.gameObject);
+					}
 				}));
 		}
 
