@@ -366,9 +366,10 @@ public partial class GameTests
         Assert.Equal(1, boss.PhaseIndex);
         Host.Wait(5.2f);
         Assert.NotEqual(new Vector3(0, 3, 0), boss.transform.position);
-        Assert.NotNull(boss.PartList["Part_R"].GetComponent<Enemy>().ShooterCenter.transform.Find("Shooter 12"));
+        var shooter = boss.PartList["Part_R"].GetComponent<Enemy>().ShooterCenter.transform.Find("Shooter 12");
+        Assert.NotNull(shooter);
         Host.Wait(0.5f);
-        Assert.True(boss.PartList["Part_R"].GetComponent<Enemy>().ShooterCenter.transform.Find("Shooter 12") == null);
+        Assert.True(shooter == null);
         boss.PartList["Part_R"].GetComponent<Enemy>().Damaged(999);
         Host.Wait(2.5f);
         var second = Live<Boss>().Single(b => b.name == "Boss_1_2(Clone)").GetComponent<Enemy>();
