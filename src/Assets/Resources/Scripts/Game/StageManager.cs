@@ -98,7 +98,7 @@ public class StageManager : MonoBehaviour
             string[] tmp = null;
             tmp = shooterList[i].Split(',');
             int ID = Convert.ToInt32(tmp[shooterDic["#ID"]]);
-            float deegresPerSecond = Convert.ToInt32(tmp[shooterDic["발사시간"]])*0.01f;
+            float fireTime = Convert.ToInt32(tmp[shooterDic["발사시간"]])*0.01f;
             bool isAim = Convert.ToBoolean(tmp[shooterDic["isAim"]]);
             float bulletSpeed = Convert.ToInt32(tmp[shooterDic["발사체속도"]])*0.01f;
             string bulletName = "Characters/Bullet/" + tmp[shooterDic["BulletName"]];
@@ -117,7 +117,7 @@ public class StageManager : MonoBehaviour
             var centerWay = new Vector3(Convert.ToInt32(tmp[shooterDic["CenterWayX"]])*0.01f, Convert.ToInt32(tmp[shooterDic["CenterWayY"]])*0.01f, Convert.ToInt32(tmp[shooterDic["CenterWayZ"]])*0.01f);
             var temp = new Bullet_Shoot_Data()
             {
-                발사시간 = deegresPerSecond,
+                발사시간 = fireTime,
                 발사체속도 = bulletSpeed,
                 isAim = isAim,
                 isCircleShoot = isCircleShoot,
@@ -241,9 +241,9 @@ public class StageManager : MonoBehaviour
         {
             string[] tmp = null;
             tmp = pathList[i].Split(',');
-            string newIndex = tmp[pathDic["new"]];
+            string objectName = tmp[pathDic["new"]];
             int oldIndex = Convert.ToInt32(tmp[pathDic["enemy"]]);
-            if (newIndex == bossName) 
+            if (objectName == bossName) 
                 preIndex = oldIndex;
             if (preIndex == oldIndex)
             {
