@@ -160,7 +160,7 @@ public class Game_Manager : MonoBehaviour {
 	public void InitPlayer(){
 		isGameOver = false;
 		isClear = false;
-		PlayerObject = Instantiate (Player, startPosition, Quaternion.identity) as GameObject;
+		PlayerObject = Instantiate (Player, startPosition, Quaternion.identity);
 		gameState = State.Running;
 		StageUI_Manager.instance.bossTimeEdit ();
 

@@ -120,7 +120,7 @@ public class Player : MonoBehaviour {
 	/// </summary>
 	void FindShooterCenter(){
 		GameObject temp = new GameObject ();
-		ShooterCenter = Instantiate (temp, transform.position, Quaternion.identity, transform) as GameObject;
+		ShooterCenter = Instantiate (temp, transform.position, Quaternion.identity, transform);
 		ShooterCenter.name = "ShooterCenter";
 		Destroy (temp);
 		stageCamera = Camera.main;
@@ -235,11 +235,11 @@ public class Player : MonoBehaviour {
 
 			if(isMainShooter)
 			{
-				Shooter_Main = Instantiate (GetComponent<Player>().Shooters [index], transform.position, Quaternion.identity, ShooterCenter.transform) as GameObject;
+				Shooter_Main = Instantiate (GetComponent<Player>().Shooters [index], transform.position, Quaternion.identity, ShooterCenter.transform);
 			}
 			else
 			{
-				Shooter_Sub = Instantiate (GetComponent<Player>().Shooters [index], transform.position, Quaternion.identity, ShooterCenter.transform) as GameObject;				
+				Shooter_Sub = Instantiate (GetComponent<Player>().Shooters [index], transform.position, Quaternion.identity, ShooterCenter.transform);				
 			}
 		} else {
 			Debug.Log("플레이어 슈터센터 못찾음");
@@ -382,7 +382,7 @@ public class Player : MonoBehaviour {
 					rotAngle = -75;
 					break;
 			}
-			GameObject obj = Instantiate (ShieldObject, transform.position, Quaternion.identity, transform)as GameObject;//플레이어가 갖고 있는 실드 생산
+			GameObject obj = Instantiate (ShieldObject, transform.position, Quaternion.identity, transform);//플레이어가 갖고 있는 실드 생산
 			obj.GetComponent<Shield>().rotAngle = rotAngle;
 			float initialScaleX = transform.localScale.x;//초기 실드 사이즈
 			//탄생 연출
@@ -417,7 +417,7 @@ public class Player : MonoBehaviour {
 	/// </summary>
 	public void ShowScore(int score)
 	{
-		GameObject obj = Instantiate(scoreText, transform.position, Quaternion.identity) as GameObject;
+		GameObject obj = Instantiate(scoreText, transform.position, Quaternion.identity);
 		obj.GetComponent<TextMesh>().text = score.ToString();
 		obj.transform.DOMoveY(1f, 0.7f).SetEase(Ease.OutSine).SetRelative();
 		obj.GetComponent<Renderer>().material.DOColor(Color.yellow, 0.1f).SetLoops(-1, LoopType.Yoyo);
@@ -492,11 +492,11 @@ public class Player : MonoBehaviour {
 
 	void Damaged()
 	{
-		GameObject obj = Instantiate (fx_Hit, transform.position, Quaternion.identity)as GameObject;//피격 이펙트 생성
+		GameObject obj = Instantiate (fx_Hit, transform.position, Quaternion.identity);//피격 이펙트 생성
 		SfxManager.instance.PlaySfx (SFX_Hit);
 		stageCamera.DOShakePosition(0.1f, 0.4f, 10, 90, true);
 		if (Game_Manager.difficult < 2) {
-			GameObject shield = Instantiate (Shooter_Shield, ShooterCenter.transform.position, Quaternion.identity, ShooterCenter.transform) as GameObject;
+			GameObject shield = Instantiate (Shooter_Shield, ShooterCenter.transform.position, Quaternion.identity, ShooterCenter.transform);
 			Destroy (shield, 1);
 		}
 		DelShield ();//보조 실드 제거

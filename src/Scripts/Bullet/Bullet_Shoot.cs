@@ -178,7 +178,7 @@ public class Bullet_Shoot : MonoBehaviour
             DoubleDuration = target.DoubleDuration;
             sfxName = target.sfxName;
 
-            BulletObject = (GameObject)Resources.Load((BulletName));
+            BulletObject = (GameObject)Resources.Load(BulletName);
         }
 
     }

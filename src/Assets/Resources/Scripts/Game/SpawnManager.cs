@@ -75,9 +75,7 @@ public class SpawnManager : MonoBehaviour {
 
             var position = Path_Manager.PathList[Path_Manager.DIC_PathIndex[enemy.Path_Start]][0];
             var filePath = enemy.filePath + enemy.objectName;
-            var obj = (GameObject)Instantiate(
-                      (GameObject)Resources.Load(filePath) as GameObject,
-                                        position,Quaternion.identity);
+            var obj = Instantiate((GameObject)Resources.Load(filePath), position, Quaternion.identity);
             obj.GetComponent<Enemy>().myIndex = spawnEnemyIndex;
             spawnEnemyIndex++;
 
