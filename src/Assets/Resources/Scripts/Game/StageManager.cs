@@ -95,8 +95,7 @@ public class StageManager : MonoBehaviour
         //Make
         for(int i=1; i<shooterList.Length-1; i++)
         {
-            string[] tmp = null;
-            tmp = shooterList[i].Split(',');
+            string[] tmp = shooterList[i].Split(',');
             int ID = Convert.ToInt32(tmp[shooterDic["#ID"]]);
             float fireTime = Convert.ToInt32(tmp[shooterDic["발사시간"]])*0.01f;
             bool isAim = Convert.ToBoolean(tmp[shooterDic["isAim"]]);
@@ -153,8 +152,7 @@ public class StageManager : MonoBehaviour
 
         for(int i=1; i<spawnList.Length-1; i++)
         {
-            string[] tmp = null;
-            tmp = spawnList[i].Split(',');
+            string[] tmp = spawnList[i].Split(',');
             float spawnTime = Convert.ToInt32(tmp[spawnDic["SpawnTime"]])*0.01f;
             float delayTime = Convert.ToInt32(tmp[spawnDic["Delay"]])*0.01f;
             float speed_Start = Convert.ToInt32(tmp[spawnDic["Speed_Start"]])*0.01f;
@@ -212,8 +210,7 @@ public class StageManager : MonoBehaviour
         //Make
         for(int i=1; i<pathList.Length-1; i++)
         {
-            string[] tmp = null;
-            tmp = pathList[i].Split(',');
+            string[] tmp = pathList[i].Split(',');
             int pathTemp = Convert.ToInt32(tmp[pathDic["Path"]]);
             if(preIndex != pathTemp)
             {
@@ -239,8 +236,7 @@ public class StageManager : MonoBehaviour
         //Make
         for(int i=1; i<pathList.Length-1; i++)
         {
-            string[] tmp = null;
-            tmp = pathList[i].Split(',');
+            string[] tmp = pathList[i].Split(',');
             string objectName = tmp[pathDic["new"]];
             int oldIndex = Convert.ToInt32(tmp[pathDic["enemy"]]);
             if (objectName == bossName) 
@@ -264,7 +260,6 @@ public class StageManager : MonoBehaviour
     {
         string[] patternList = LoadCSV("Datas/bossPattern_CSV").Split('\n');
         var patternDic = MakeDic(patternList[0]);
-        SpawnManager.PatternList = null;        
         SpawnManager.PatternList =  new List<List<Boss_Pattern>>();
         int index = 0;
         SpawnManager.PatternList.Add(new List<Boss_Pattern>());
@@ -273,8 +268,7 @@ public class StageManager : MonoBehaviour
         //Make
         for(int i=1; i<patternList.Length-1; i++)
         {
-            string[] tmp = null;
-            tmp = patternList[i].Split(',');
+            string[] tmp = patternList[i].Split(',');
             int myIndex = Convert.ToInt32(tmp[patternDic["Index"]]);
             int phase = Convert.ToInt32(tmp[patternDic["Phase"]]);
             int pattern = Convert.ToInt32(tmp[patternDic["Pattern"]]);
@@ -311,8 +305,7 @@ public class StageManager : MonoBehaviour
         //Make
         for(int i=1; i<bgmList.Length-1; i++)
         {
-            string[] tmp = null;
-            tmp = bgmList[i].Split(',');
+            string[] tmp = bgmList[i].Split(',');
             int ID = Convert.ToInt32(tmp[bgmDic["#ID"]]);
             if (ID == stageIndex)
             {
