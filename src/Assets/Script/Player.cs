@@ -235,11 +235,11 @@ public class Player : MonoBehaviour {
 
 			if(isMainShooter)
 			{
-				Shooter_Main = Instantiate (GetComponent<Player>().Shooters [index], transform.position, Quaternion.identity, ShooterCenter.transform);
+				Shooter_Main = Instantiate (Shooters [index], transform.position, Quaternion.identity, ShooterCenter.transform);
 			}
 			else
 			{
-				Shooter_Sub = Instantiate (GetComponent<Player>().Shooters [index], transform.position, Quaternion.identity, ShooterCenter.transform);				
+				Shooter_Sub = Instantiate (Shooters [index], transform.position, Quaternion.identity, ShooterCenter.transform);				
 			}
 		} else {
 			Debug.Log("플레이어 슈터센터 못찾음");
@@ -384,7 +384,6 @@ public class Player : MonoBehaviour {
 			}
 			GameObject obj = Instantiate (ShieldObject, transform.position, Quaternion.identity, transform);//플레이어가 갖고 있는 실드 생산
 			obj.GetComponent<Shield>().rotAngle = rotAngle;
-			float initialScaleX = transform.localScale.x;//초기 실드 사이즈
 			//탄생 연출
 			obj.transform.DOScale(2, 0.5f).SetEase(Ease.InOutQuint);
 			shieldList.Add (obj);//리스트에 저장
@@ -492,7 +491,7 @@ public class Player : MonoBehaviour {
 
 	void Damaged()
 	{
-		GameObject obj = Instantiate (fx_Hit, transform.position, Quaternion.identity);//피격 이펙트 생성
+		Instantiate (fx_Hit, transform.position, Quaternion.identity);//피격 이펙트 생성
 		SfxManager.instance.PlaySfx (SFX_Hit);
 		stageCamera.DOShakePosition(0.1f, 0.4f, 10, 90, true);
 		if (Game_Manager.difficult < 2) {

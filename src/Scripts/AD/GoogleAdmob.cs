@@ -14,7 +14,6 @@ public class GoogleAdmob : MonoBehaviour
     private string SEE_YOUR_LOGCAT_TO_GET_YOUR_DEVICE_ID = "디바이스 ID";
     void Awake()
     {
-        adUnitId = "unUsed";
         adUnitId = adUnitId_Android;
         mBannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Top);
         AdRequest request = new AdRequest.Builder()

@@ -164,9 +164,7 @@ public class Boss : MonoBehaviour
         List<Boss_Pattern> Patterns = PatternList[PhaseIndex];
         float time = 0;
         bool isPrevPartNull = false;
-        float prevTime = 0;
         float prevDelayTime = 0;
-        int prevShooterIndex = 0;
         while (true)
         {
             Boss_Pattern thisPattern = Patterns[PatternIndex];
@@ -232,9 +230,7 @@ public class Boss : MonoBehaviour
                 isPrevPartNull = true;
                 yield return null;
             }
-            prevTime = time;
             prevDelayTime = delayTime;
-            prevShooterIndex = thisPattern.ShooterIndex;
             PatternIndex++;
             if (PatternIndex >= Patterns.Count)
             {

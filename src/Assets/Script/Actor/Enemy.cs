@@ -359,7 +359,7 @@ public class Enemy : MonoBehaviour
 		
 
 		DelShooter();
-		GameObject fx = Instantiate(FX_Destroy, transform.position, Quaternion.identity);
+		Instantiate(FX_Destroy, transform.position, Quaternion.identity);
 		SfxManager.instance.PlaySfx(SFX_Destroy);
 
 		Destroy(this.gameObject);		

@@ -15,8 +15,8 @@ public class Ending_Manager : MonoBehaviour
     public float touchDelay;
     void Awake()
     {
-        Tween tweenFin = Fin_txt.DOFade(0, 0);
-        Tween tweenThank = Thank_txt.DOFade(0, 0);
+        Fin_txt.DOFade(0, 0);
+        Thank_txt.DOFade(0, 0);
         TouchButton.SetActive(false);
     }
 
@@ -28,14 +28,14 @@ public class Ending_Manager : MonoBehaviour
     IEnumerator Init()
     {
         yield return new WaitForSeconds(1f);
-        var finTween = Fin_txt.DOFade(1, 2);
+        Fin_txt.DOFade(1, 2);
 
         yield return new WaitForSeconds(thankDelay);
-        var thankTween = Thank_txt.DOFade(1, 2);
+        Thank_txt.DOFade(1, 2);
 
         yield return new WaitForSeconds(touchDelay);
         TouchButton.SetActive(true);
-        var touchTween = Touch_txt.DOFade(0, 3).SetLoops(-1, LoopType.Yoyo);
+        Touch_txt.DOFade(0, 3).SetLoops(-1, LoopType.Yoyo);
     }
 
     public void GoToTitle()
