@@ -198,7 +198,7 @@ public class Game_Manager : MonoBehaviour {
 
 	public void LoadScore()
 	{
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < ScoreKey.Length; i++)
 		{
 			if(PlayerPrefs.HasKey(ScoreKey[i]))//해당 난이도에 저장된 키 값이 있으면
 			{
