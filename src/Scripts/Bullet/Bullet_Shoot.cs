@@ -216,9 +216,8 @@ public class Bullet_Shoot : MonoBehaviour
     {
         if (isCircleShoot == true)
         {
-            float zAngle = 0;
             // 원형으로 발사되는 샷 갯수만큼 총알 발사 
-            zAngle = shootAngle / 2f;
+            float zAngle = shootAngle / 2f;
             //한개에 몇도 사이로 발사 할 것인지.
             bulletBetweenAngle = (float)shootAngle / (float)(CircleShootWay - 1);
             //오른쪽이 true
